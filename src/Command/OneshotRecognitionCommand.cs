@@ -41,9 +41,9 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.V3.Command
             var getOneshotRecognitionStateCommand = new GetOneshotRecognitionStateCommand(BaseUri);
             await Task.Run(async () =>
             {
-                // The loop continues while the GetOneshotRecognitionState bit is set in
-                // CompleteSteps, so the state response must change that bit to end polling.
-                while ((result.CompleteSteps & OneshotRecognitionCommandSteps.GetOneshotRecognitionState) == OneshotRecognitionCommandSteps.GetOneshotRecognitionState)
+                // The loop continues until the GetOneshotRecognitionState bit is set in
+                // CompleteSteps, so the state response must set that bit to end polling.
+                while ((result.CompleteSteps & OneshotRecognitionCommandSteps.GetOneshotRecognitionState) != OneshotRecognitionCommandSteps.GetOneshotRecognitionState)
                 {
                     // Cancellation is checked before each poll, so a cancelled token ends the loop
                     // with an OperationCanceledException.

@@ -30,6 +30,7 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.V3.Response
             ProfileResults.Clear();
             StatusCode = response.StatusCode;
             IsError = response.IsError;
+            OneshotRecognitionId = response.Id;
 
             CompleteSteps = OneshotRecognitionCommandSteps.OneshotRecognitionRequest;
         }
