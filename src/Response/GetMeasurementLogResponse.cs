@@ -30,9 +30,7 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.V3.Response
             // Every CSV row is kept, and each field has its surrounding double quotes removed in
             // place.
             var stream = await responseMessage.Content.ReadAsStreamAsync().ConfigureAwait(false);
-            var line = await CsvHelper.SplitToCsvDataAsync(stream).ConfigureAwait(false);
-
-            MeasurementLog = line;
+            MeasurementLog = await CsvHelper.SplitToCsvDataAsync(stream).ConfigureAwait(false);
             for (var count = 0; count < MeasurementLog.Count; count++)
             {
                 MeasurementLog[count] = MeasurementResponseHelper.TrimDoubleQuatation(MeasurementLog[count]);

@@ -38,9 +38,7 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.V3.Response
             // Quotes are removed from every field of every row; the row count can differ from the
             // requested count.
             var stream = await responseMessage.Content.ReadAsStreamAsync().ConfigureAwait(false);
-            var line = await CsvHelper.SplitToCsvDataAsync(stream).ConfigureAwait(false);
-
-            Data = line;
+            Data = await CsvHelper.SplitToCsvDataAsync(stream).ConfigureAwait(false);
             for (var count = 0; count < Data.Count; count++)
             {
                 Data[count] = MeasurementResponseHelper.TrimDoubleQuatation(Data[count]);

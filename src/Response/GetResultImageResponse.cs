@@ -26,8 +26,7 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.V3.Response
 
 
             // The whole body is buffered in memory; on error JpegData stays an empty array.
-            var data = await responseMessage.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-            JpegData = data;
+            JpegData = await responseMessage.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Velrano.Communication.ZENTAREL.DRANETRO.OmegaEye.Client.Response
             if (IsError) { return; }
 
             // The whole body is kept as raw text, with no parsing.
-            var settings = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
-            Setting = settings;
+            Setting = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
         }
     }
 }
